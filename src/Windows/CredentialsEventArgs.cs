@@ -1,0 +1,11 @@
+using System;
+
+namespace DradeZa.Windows
+{
+    public class CredentialsEventArgs : EventArgs
+    {
+        public CredentialsEventArgs()
+        {
+        }
+    }
+}

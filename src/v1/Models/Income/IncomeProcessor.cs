@@ -1,0 +1,6 @@
+namespace DradeZa.v1.Models.Income
+{
+	public class IncomeProcessor : BaseProcessor
+	{
+	}
+}

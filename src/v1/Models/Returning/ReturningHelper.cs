@@ -1,0 +1,18 @@
+using DradeZa.v1.NetApis.Rest;
+using DradeZa.v1.Updatables.Returning;
+using DradeZa.v1.Extras;
+
+namespace DradeZa.v1.Models.Returning
+{
+    /// <summary>
+    /// Shared static state for returning work: the last operation result and one DataFetcher for
+    /// all callers.
+    /// </summary>
+    public static class ReturningHelper
+    {
+
+       
+        public static OperationResult OperationResult;
+        public static DataFetcher DataFetcher = new DataFetcher();
+    }
+}

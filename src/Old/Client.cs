@@ -149,7 +149,7 @@ namespace DradeZa.Old
                     }
                 }
             }
-            if (this._buffer != null)
+            if (this._buffer.Buffer != null)
             {
                 this._buffer.Dispose();
             }

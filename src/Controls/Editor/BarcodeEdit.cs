@@ -77,7 +77,7 @@ namespace DradeZa.Controls.Editor
 
 			if (offering.Barcodes != null && offering.Barcodes.Count > 0) 
 			{
-				AddRow(offering.Barcodes);
+				AddRow<Barcode>(offering.Barcodes);
 				// Column 1 is the code; column 0 holds the hidden ID, so selection starts one to
 				// the right.
 				dataGrid.CurrentCell = new System.Windows.Forms.DataGridCell(0, 1);
@@ -430,6 +430,15 @@ namespace DradeZa.Controls.Editor
 				#region F7
 				case System.Windows.Forms.Keys.F7:
 					AddNewBarcodeRow();
+					break;
+				#endregion
+
+				#region Delete
+				case System.Windows.Forms.Keys.Delete:
+					if (dataGrid == (sender as DataGrid))
+					{
+						DeleteBarcode();
+					}
 					break;
 				#endregion
 

@@ -410,7 +410,7 @@ namespace DradeZa.v1.Models.Preparing
                 var tmp = DataFetcher.Get<QueueOffering>(url.ToString());
                 if(tmp != null)
                 {
-                    if (tmp.ID.Equals(Offering.ID) && tmp.SourceSlot.ID.Equals(SourceSlot.ID))
+                    if (Offering != null && SourceSlot != null && tmp.ID.Equals(Offering.ID) && tmp.SourceSlot.ID.Equals(SourceSlot.ID))
                     {
                         Offering.OnBucketSlot = tmp.OnBucketSlot;
                         Offering.OnSourceSlot = tmp.OnSourceSlot;

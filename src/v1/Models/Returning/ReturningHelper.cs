@@ -1,7 +1,3 @@
-using DradeZa.v1.NetApis.Rest;
-using DradeZa.v1.Updatables.Returning;
-using DradeZa.v1.Extras;
-
 namespace DradeZa.v1.Models.Returning
 {
     /// <summary>

@@ -46,7 +46,7 @@ namespace DradeZa.Tests
 				Settings.UserId = "sklad";
 				Settings.Password = "sklad";
 				using (MainForm form = new MainForm())
-				using (TcpClient peer = AcceptAfter(server, () => { IntPtr handle = form.Handle; form.Login("оператор", "bad"); }))
+				using (TcpClient peer = TestKit.AcceptAfter(server, () => { IntPtr handle = form.Handle; form.Login("оператор", "bad"); }))
 				{
 					Label status = TestKit.Field<Label>(form, "labelStatus");
 					System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
@@ -106,12 +106,6 @@ namespace DradeZa.Tests
 			Assert.Equal(5000, back.Message.Length);
 			Assert.Equal("ОТ-0002", back.Tasks[0].Number);
 			Assert.Equal(Old.TaskType.stt_Shipment, back.Tasks[0].Type);
-		}
-
-		static TcpClient AcceptAfter(TcpListener server, Action connect)
-		{
-			connect();
-			return server.AcceptTcpClient();
 		}
 	}
 }

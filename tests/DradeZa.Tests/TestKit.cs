@@ -54,6 +54,12 @@ namespace DradeZa.Tests
 			return port;
 		}
 
+		public static TcpClient AcceptAfter(TcpListener server, Action connect)
+		{
+			connect();
+			return server.AcceptTcpClient();
+		}
+
 		public static Old.Request ReadRequest(Stream stream)
 		{
 			BinaryReader reader = new BinaryReader(stream, Encoding.UTF8);
@@ -71,11 +77,17 @@ namespace DradeZa.Tests
 			writer.Flush();
 		}
 
+		static readonly List<TcpListener> Silent = new List<TcpListener>();
+
 		/// <summary>A main form whose login form came and went, so its processor exists.</summary>
 		public static Windows.MainForm MainFormWithProcessor()
 		{
+			// The login goes to a server that never answers, so nothing else reaches the status line.
+			TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+			silent.Start();
+			Silent.Add(silent);
 			Settings.Server = "127.0.0.1";
-			Settings.Port = FreePort();
+			Settings.Port = ((IPEndPoint)silent.LocalEndpoint).Port;
 			Windows.MainForm form = new Windows.MainForm();
 			IntPtr handle = form.Handle;
 			CloseWhenShown<Windows.CredentialsForm>();

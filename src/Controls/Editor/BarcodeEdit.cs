@@ -297,6 +297,12 @@ namespace DradeZa.Controls.Editor
 			ts.GridColumnStyles.Add(column_5);
 
 			dataGrid.TableStyles.Add(ts);
+
+			// A desktop grid opens an editor on the current cell: it stays read-only, since values
+			// are edited in textBox, and its keys go through onKeyDown like the grid's.
+			ts.ReadOnly = true;
+			foreach (DataGridColumnStyle column in ts.GridColumnStyles)
+				((DataGridTextBoxColumn)column).TextBox.KeyDown += new KeyEventHandler(onKeyDown);
 		}
 
 		// Обновление стилей гридов
@@ -435,7 +441,7 @@ namespace DradeZa.Controls.Editor
 
 				#region Delete
 				case System.Windows.Forms.Keys.Delete:
-					if (dataGrid == (sender as DataGrid))
+					if (textBox != (sender as TextBox))
 					{
 						DeleteBarcode();
 					}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -257,7 +256,7 @@ namespace DradeZa.Windows
 		private void barcodesControl_OnHide()
 		{
 			Utils.VisibleControl(barcodesControl, false);
-			control_OnHide(barcodesControl, null);
+			Utils.Focus(this);
 		}
 
 		#endregion
@@ -593,14 +592,14 @@ namespace DradeZa.Windows
 			this.tasksGrid.Name = "tasksGrid";
 			this.tasksGrid.OnCustomKeyDown += new DradeZa.Controls.GridView.OnKeyDownEventHandler(this.tasksGrid_OnCustomKeyDown);
 			this.tasksGrid.OnSelect += (index, id) => this.processor.GetTaskByID(id);
-			this.tasksGrid.OnHide += source => this.control_OnHide(this.tasksGrid, null);
+			this.tasksGrid.OnHide += source => Utils.Focus(this);
 			// 
 			// offeringsGrid
 			// 
 			this.offeringsGrid.Name = "offeringsGrid";
 			this.offeringsGrid.OnCustomKeyDown += new DradeZa.Controls.GridView.OnKeyDownEventHandler(this.offeringsGrid_OnCustomKeyDown);
 			this.offeringsGrid.OnSelect += (index, id) => this.processor.GetOfferingByID(id);
-			this.offeringsGrid.OnHide += source => this.control_OnHide(this.offeringsGrid, null);
+			this.offeringsGrid.OnHide += source => Utils.Focus(this);
 			// 
 			// numberInput
 			// 
@@ -619,7 +618,7 @@ namespace DradeZa.Windows
 			this.barcodeEdit.Name = "barcodeEdit";
 			this.barcodeEdit.OnSave += new DradeZa.Controls.Editor.BarcodeEdit.OnSaveEventHandler(this.barcodeEdit_OnSave);
 			this.barcodeEdit.OnDelete += new DradeZa.Controls.Editor.BarcodeEdit.OnDeleteEventHandler(this.barcodeEdit_OnDelete);
-			this.barcodeEdit.OnHide += (sender, e) => this.control_OnHide(sender, e);
+			this.barcodeEdit.OnHide += (sender, e) => Utils.Focus(this);
 			// 
 			// MainForm
 			// 

@@ -167,13 +167,15 @@ def task_offerings(task, page):
 
 
 def save_barcodes(request):
-    """Stores the offering's barcodes as sent; new ones get IDs. Returns the product or None."""
+    """Stores the offering's barcodes as sent, new ones with new IDs. Returns the product or None."""
     sent = (request.get("Offerings") or [None])[0]
     product = PRODUCTS.get((sent or {}).get("ID"))
     if product is None:
         return None
     codes = []
     for barcode in sent.get("Barcodes") or []:
+        if not barcode.get("Code"):
+            continue  # a row left without a code is not stored
         code = {"ID": barcode.get("ID") or new_id(), "Code": barcode.get("Code") or "",
                 "Quantifier": barcode.get("Quantifier") or 1.0, "Weight": 0.0,
                 "NoChange": barcode.get("NoChange") or "0", "Copies": barcode.get("Copies") or 0}
@@ -239,8 +241,8 @@ def framed_answer(request):
             sent = request["Offerings"][0].get("Barcodes") or []
             if index < 0 or index >= len(sent):
                 return fail("Не выбран штрих-код для печати")
-            code = product["Barcodes"][index]
-            copies = sent[index].get("Copies") or 0
+            code = sent[index]
+            copies = code.get("Copies") or 0
             for _ in range(copies):
                 print("==== ЭТИКЕТКА ====\n%s [%s]\n%s  x%g %s\n" % (product["Name"], product["Index"], code["Code"],
                                                                  code["Quantifier"], product["Unit"]), flush=True)

@@ -25,9 +25,6 @@ namespace DradeZa.Json
 			_reader = input;
 		}
 
-		/// <summary>Characters read so far.</summary>
-		public int Position { get { return _position; } }
-
 		/// <summary>The next character, or -1 at the end, without reading it.</summary>
 		public int Peek()
 		{

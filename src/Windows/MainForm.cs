@@ -59,11 +59,6 @@ namespace DradeZa.Windows
 			foreach (Control control in countInput.Controls) control.CausesValidation = false;
 		}
 
-		public PreparingProcessor Processor
-		{
-			get { return processor; }
-		}
-
 		#region Вход
 
 		private void MainForm_Load(object sender, EventArgs e)
@@ -95,7 +90,7 @@ namespace DradeZa.Windows
 		/// <summary>
 		/// Sends over the open connection, or connects to Settings.Server:Settings.Port first.
 		/// </summary>
-		public void Send(Old.Request request)
+		private void Send(Old.Request request)
 		{
 			if (client != null && client.Connected)
 			{

@@ -66,7 +66,7 @@ namespace DradeZa.Tests
 					Assert.Equal("sklad", request.Login);
 					TestKit.WriteResponse(peer.GetStream(), new Old.Response(Old.Operation.LOGIN, Old.RESULT.OK, "Добро пожаловать"));
 					TestKit.PumpUntil(() => status.Text == "Добро пожаловать");
-					Assert.NotNull(form.Processor);
+					Assert.NotNull(TestKit.Processor(form));
 				}
 				server.Stop();
 			}

@@ -117,7 +117,7 @@ namespace DradeZa.Tests
 			using (FakeHttp http = new FakeHttp(warehouse.Answer))
 			using (MainForm form = TestKit.MainFormWithProcessor())
 			{
-				PreparingProcessor processor = form.Processor;
+				PreparingProcessor processor = TestKit.Processor(form);
 				processor.GetTaskByID("t1");
 				Assert.Null(processor.BucketSlot);
 				Assert.Null(processor.Offering);
@@ -142,7 +142,7 @@ namespace DradeZa.Tests
 			using (FakeHttp http = new FakeHttp(warehouse.Answer))
 			using (MainForm form = TestKit.MainFormWithProcessor())
 			{
-				PreparingProcessor processor = form.Processor;
+				PreparingProcessor processor = TestKit.Processor(form);
 				processor.GetTaskByID("t1");
 				Assert.Equal("o1", processor.Offering.ID);
 
@@ -178,13 +178,13 @@ namespace DradeZa.Tests
 			using (FakeHttp http = new FakeHttp(warehouse.Answer))
 			using (MainForm form = TestKit.MainFormWithProcessor())
 			{
-				form.Processor.GetTaskByID("t1");
-				Assert.Null(form.Processor.Offering);
+				TestKit.Processor(form).GetTaskByID("t1");
+				Assert.Null(TestKit.Processor(form).Offering);
 				Assert.Contains("C-01, C-03", TestKit.Field<Label>(form, "labelInfo").Text);
 
 				form.HandleScan("C-03");
 				Assert.Contains("POST Preparing/t1/MoveOfferingsToCustomerSlot?sourceSlotID=s-b1&customerSlotCode=C-03", http.Paths());
-				Assert.Equal(TaskStatus.sts_Done, form.Processor.TaskStatus);
+				Assert.Equal(TaskStatus.sts_Done, TestKit.Processor(form).TaskStatus);
 				Assert.Equal("Товары переданы", Status(form));
 			}
 		}

@@ -79,6 +79,11 @@ namespace DradeZa.Tests
 
 		static readonly List<TcpListener> Silent = new List<TcpListener>();
 
+		public static v1.Models.Preparing.PreparingProcessor Processor(Windows.MainForm form)
+		{
+			return Field<v1.Models.Preparing.PreparingProcessor>(form, "processor");
+		}
+
 		/// <summary>A main form whose login form came and went, so its processor exists.</summary>
 		public static Windows.MainForm MainFormWithProcessor()
 		{

@@ -73,6 +73,7 @@ namespace DradeZa.Windows
 				form.Login += Login;
 				form.ShowDialog();
 			}
+			Focus();
 			if (processor == null)
 				CreateProcessor();
 		}
@@ -193,7 +194,11 @@ namespace DradeZa.Windows
 				offeringPage = 1;
 				Send(new Old.Request(Old.Operation.TASK_BY_NUMBER, task.Number) { Count = 1 });
 			};
-			taskList.Closed += (sender, e) => taskList = null;
+			taskList.Closed += (sender, e) =>
+			{
+				taskList = null;
+				Focus();
+			};
 			taskList.Show(this);
 		}
 
@@ -211,7 +216,11 @@ namespace DradeZa.Windows
 				Send(new Old.Request(Old.Operation.OFFERING_BARCODES) { ID = ((Old.Offering)sender).ID });
 				viewOfferings.Close();
 			};
-			viewOfferings.Closed += (sender, e) => viewOfferings = null;
+			viewOfferings.Closed += (sender, e) =>
+			{
+				viewOfferings = null;
+				Focus();
+			};
 			viewOfferings.Show(this);
 		}
 
@@ -219,6 +228,7 @@ namespace DradeZa.Windows
 		{
 			SelectOffering form = new SelectOffering(offerings);
 			form.Selected += ShowBarcodesControl;
+			form.Closed += (sender, e) => Focus();
 			form.Show(this);
 		}
 
@@ -339,7 +349,8 @@ namespace DradeZa.Windows
 			data.ID = processor.Offering.ID;
 			data.Quantity = count;
 			data.Barcode = processor.OfferingCode;
-			processor.MoveOfferingBetweenSlots(data);
+			if (processor.MoveOfferingBetweenSlots(data) == null)
+				processor.GetOfferingFromQueue();
 		}
 
 		private void numberInput_OnValueChanged(object sender, EventArgs e)
@@ -489,6 +500,7 @@ namespace DradeZa.Windows
 					MessageBox.Show("F2 - Задания\nF3 - Задания на подготовку\nF4 - Задание по номеру\n" +
 						"F5 - Товары задания\nF6 - Следующий товар\nF8 - Штрих-коды товара\nEsc - Закрыть задание / Выход\n" +
 						"Скан без задания - штрих-коды товара");
+					Focus();
 					break;
 				case Keys.F2:
 					taskPage = 1;

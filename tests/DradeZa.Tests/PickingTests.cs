@@ -52,7 +52,10 @@ namespace DradeZa.Tests
 					case "Preparing/t1/GetOfferingCode":
 						return FakeHttp.Reply(Line.Barcodes[0], Status);
 					case "Preparing/t1/MoveOfferingBetweenSlots":
-						Line.OnBucketSlot += Json.Converter.Deserialize<OfferingPostData>(call.Body).Quantity;
+						double quantity = Json.Converter.Deserialize<OfferingPostData>(call.Body).Quantity;
+						if (quantity > Line.InTask - Line.OnBucketSlot)
+							return FakeHttp.Error("В ячейке A-01 только 2");
+						Line.OnBucketSlot += quantity;
 						return FakeHttp.Reply(Line.OnBucketSlot < Line.InTask ? Line : null, Status);
 					case "Preparing/t1/GetRecentCustomerSlots":
 						return FakeHttp.Reply(new[] { "C-01", "C-03" }, Status);
@@ -154,8 +157,16 @@ namespace DradeZa.Tests
 				form.HandleScan(Code);
 				Assert.Equal("c1", processor.OfferingCode.ID);
 				SplashSingleInput count = TestKit.Field<SplashSingleInput>(form, "countInput");
+				TextBox countBox = TestKit.Field<TextBox>(count, "textBoxValue");
+				count.SetText("5");
+				TestKit.Press(count, "any_KeyDown", countBox, Keys.Enter);
+				Assert.Equal("В ячейке A-01 только 2", Status(form));
+				Assert.Equal("o1", processor.Offering.ID);
+
+				form.HandleScan("A-01");
+				form.HandleScan(Code);
 				Assert.Equal(1, count.Count);
-				TestKit.Press(count, "any_KeyDown", TestKit.Field<TextBox>(count, "textBoxValue"), Keys.Enter);
+				TestKit.Press(count, "any_KeyDown", countBox, Keys.Enter);
 
 				FakeHttp.Call move = http.Calls.Last();
 				Assert.Equal("Preparing/t1/MoveOfferingBetweenSlots", move.Path);

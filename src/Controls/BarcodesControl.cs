@@ -328,6 +328,7 @@ namespace DradeZa.Controls
                         "F6 - Сохр. выбрать " + "\n" +
                         "F7 - Добавить" + "\n" +
                         "F8 - Генер. штрих-код");
+                    Utils.Focus((Control)sender);
                     break;
                 case Keys.Right://Копии +
                     copies++;

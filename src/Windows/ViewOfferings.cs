@@ -316,6 +316,7 @@ namespace DradeZa.Windows
                 case Keys.F1:
                     {
                         MessageBox.Show("F3 - Выход\nF7 - Оприходовать");
+                        Utils.Focus((Control)sender);
                         break;
                     }
 

@@ -317,13 +317,22 @@ namespace DradeZa.Tests
 					Barcodes = new List<Barcode> { new Barcode("c1", Code, 6.0, 2) }
 				});
 				List<PayloadBarcode> saved = null;
-				int deletes = 0;
-				edit.OnSave += (sender, e) => saved = e.Barcodes;
+				int saves = 0, deletes = 0, hides = 0;
+				edit.OnSave += (sender, e) => { saved = e.Barcodes; saves++; };
 				edit.OnDelete += (sender, e) => deletes++;
+				edit.OnHide += (sender, e) => hides++;
 				DataGrid grid = TestKit.Field<DataGrid>(edit, "dataGrid");
+				// F2 and Escape arrive as a key press does, at the control that has the focus in the grid.
+				Action<Keys> keyDown = key =>
+				{
+					Control focused = grid.Focused ? grid : grid.Controls.Cast<Control>().Single(control => control.Focused);
+					Message message = Message.Create(focused.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+					focused.PreProcessMessage(ref message);
+				};
 
 				TestKit.Press(edit, "onKeyDown", grid, Keys.F7);
-				TestKit.Press(edit, "onKeyDown", grid, Keys.F2);
+				keyDown(Keys.F2);
+				Assert.Equal(1, saves);
 				Assert.Equal(2, saved.Count);
 				Assert.Equal(new[] { "c1", Guid.Empty.ToString() }, saved.Select(barcode => barcode.ID));
 				Assert.Equal(Code, saved[0].Code);
@@ -333,6 +342,10 @@ namespace DradeZa.Tests
 				TestKit.Press(edit, "onKeyDown", grid, Keys.Delete);
 				Assert.Equal(0, deletes);
 				Assert.Equal(1, TestKit.Field<DataTable>(edit, "dataTable").Rows.Count);
+
+				keyDown(Keys.Escape);
+				Assert.Equal(1, hides);
+				Assert.False(edit.Visible);
 			}
 		}
 	}

@@ -299,10 +299,24 @@ namespace DradeZa.Controls.Editor
 			dataGrid.TableStyles.Add(ts);
 
 			// A desktop grid opens an editor on the current cell: it stays read-only, since values
-			// are edited in textBox, and its keys go through onKeyDown like the grid's.
+			// are edited in textBox. Its keys go to onKeyDown and onKeyPress as the grid's, but
+			// Enter, Escape and F2, which the grid keeps for itself, come through ProcessCmdKey.
 			ts.ReadOnly = true;
 			foreach (DataGridColumnStyle column in ts.GridColumnStyles)
+			{
 				((DataGridTextBoxColumn)column).TextBox.KeyDown += new KeyEventHandler(onKeyDown);
+				((DataGridTextBoxColumn)column).TextBox.KeyPress += delegate(object sender, KeyPressEventArgs e) { onKeyPress(dataGrid, e); };
+			}
+		}
+
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (dataGrid.ContainsFocus && (keyData == Keys.Enter || keyData == Keys.Escape || keyData == Keys.F2))
+			{
+				onKeyDown(dataGrid, new KeyEventArgs(keyData));
+				return true;
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
 		}
 
 		// Обновление стилей гридов
@@ -410,6 +424,7 @@ namespace DradeZa.Controls.Editor
 				#region F1
 				case System.Windows.Forms.Keys.F1:
 					MessageBox.Show("F1 - Справка \nF2 - Сохранить \nF5 - Сохр. выбрать \nF7 - Добавить\nF8 - Генер. штрих-код");
+					Utils.Focus((Control)sender);
 					break;
 				#endregion
 
@@ -519,6 +534,7 @@ namespace DradeZa.Controls.Editor
 					OnDelete(this, new BarcodeEventArgs(new PayloadBarcode(dataGrid[currentCell.RowNumber, 0].ToString())));
 				}
 			}
+			Utils.Focus(dataGrid);
 
 		}
 

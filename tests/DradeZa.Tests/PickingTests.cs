@@ -302,20 +302,27 @@ namespace DradeZa.Tests
 			}
 		}
 
+		/// <summary>A shown editor on <paramref name="host"/> holding one stored code.</summary>
+		static BarcodeEdit ShownBarcodeEdit(Form host)
+		{
+			BarcodeEdit edit = new BarcodeEdit();
+			host.Controls.Add(edit);
+			host.Show();
+			edit.Init(host).ShowControl();
+			edit.SetOffering(new Controls.Editor.Offering
+			{
+				ID = "o1", Name = "Кефир",
+				Barcodes = new List<Barcode> { new Barcode("c1", Code, 6.0, 2) }
+			});
+			return edit;
+		}
+
 		[Fact]
 		public void BarcodeEditSavesItsRowsAndDropsANewRowWithoutAskingTheServer()
 		{
 			using (Form host = new Form())
 			{
-				BarcodeEdit edit = new BarcodeEdit();
-				host.Controls.Add(edit);
-				host.Show();
-				edit.Init(host).ShowControl();
-				edit.SetOffering(new Controls.Editor.Offering
-				{
-					ID = "o1", Name = "Кефир",
-					Barcodes = new List<Barcode> { new Barcode("c1", Code, 6.0, 2) }
-				});
+				BarcodeEdit edit = ShownBarcodeEdit(host);
 				List<PayloadBarcode> saved = null;
 				int saves = 0, deletes = 0, hides = 0;
 				edit.OnSave += (sender, e) => { saved = e.Barcodes; saves++; };
@@ -346,6 +353,29 @@ namespace DradeZa.Tests
 				keyDown(Keys.Escape);
 				Assert.Equal(1, hides);
 				Assert.False(edit.Visible);
+			}
+		}
+
+		[Fact]
+		public void BarcodeEditKeepsTheCursorOnTableRowsOffTheIdAndLeavesNoCellBoxDrawn()
+		{
+			using (Form host = new Form())
+			{
+				BarcodeEdit edit = ShownBarcodeEdit(host);
+				DataGrid grid = TestKit.Field<DataGrid>(edit, "dataGrid");
+
+				grid.CurrentCell = new DataGridCell(0, 0);
+				Application.DoEvents();
+				Assert.Equal(1, grid.CurrentCell.ColumnNumber);
+				grid.CurrentCell = new DataGridCell(1, 3);
+				Application.DoEvents();
+				Assert.Equal(0, grid.CurrentCell.RowNumber);
+
+				TestKit.Press(edit, "onKeyDown", grid, Keys.F7);
+				TestKit.Press(edit, "onKeyDown", grid, Keys.Delete);
+				edit.DeleteBarcodeRow();
+				Application.DoEvents();
+				Assert.DoesNotContain(grid.Controls.OfType<TextBox>(), box => box.Visible);
 			}
 		}
 	}

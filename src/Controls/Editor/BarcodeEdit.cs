@@ -64,6 +64,7 @@ namespace DradeZa.Controls.Editor
 				Utils.SetText(labelOfferingName);
 				Utils.SetText(labelIndex);
 
+				EndCellEdit();
 				dataTable.Clear();
 
 				columnDataType = null;
@@ -378,6 +379,9 @@ namespace DradeZa.Controls.Editor
 			{
 				String newText = EditNumber(dataGrid[currentCell.RowNumber, currentCell.ColumnNumber], columnDataType, e);
 				dataTable.Rows[currentCell.RowNumber][currentCell.ColumnNumber] = newText;
+				// The grid's cell box is reopened so it shows the new number at once.
+				EndCellEdit();
+				dataGrid.BeginEdit(currentColumnStyle, currentCell.RowNumber);
 
 				Utils.SetText(textBox, newText);
 			}
@@ -519,6 +523,7 @@ namespace DradeZa.Controls.Editor
 			// so it is dropped without asking and without raising OnDelete.
 			if (EmptyGuid.Equals(dataGrid[currentCell.RowNumber, 0].ToString())) 
 			{
+				EndCellEdit();
 				dataTable.Rows.RemoveAt(currentCell.RowNumber);
 				return;
 			} 
@@ -543,7 +548,18 @@ namespace DradeZa.Controls.Editor
 		/// while that cell still names an existing row.
 		/// </summary>
 		public void DeleteBarcodeRow() {
+			EndCellEdit();
 			dataTable.Rows.RemoveAt(currentCell.RowNumber);
+		}
+
+		// The desktop grid keeps its cell box drawn when the row under it goes, so the box is
+		// closed before rows are removed or cleared.
+		private void EndCellEdit()
+		{
+			if (currentColumnStyle != null)
+			{
+				dataGrid.EndEdit(currentColumnStyle, currentCell.RowNumber, true);
+			}
 		}
 
 		// Добавление штрихода
@@ -569,10 +585,12 @@ namespace DradeZa.Controls.Editor
 		private void dataGrid_CurrentCellChanged(object sender, EventArgs e)
 		{
 			currentCell = (sender as DataGrid).CurrentCell;
-			// Column 0 is the zero-width ID column, so the cursor is pushed to the code column and
-			// the ID can't be edited from the text box.
-			if (currentCell.ColumnNumber == 0) {
-				dataGrid.CurrentCell = new System.Windows.Forms.DataGridCell(currentCell.RowNumber, 1);
+			// Column 0 is the zero-width ID column and the row past the last is the desktop grid's
+			// new-row line, so the cursor is pushed back to the last row and from column 0 to the
+			// code column, and the ID can't be edited from the text box. The grid ignores a
+			// CurrentCell set while it raises this event, so the push waits until it is done.
+			if (currentCell.ColumnNumber == 0 || currentCell.RowNumber >= dataTable.Rows.Count) {
+				BeginInvoke(new MethodInvoker(delegate { SelectCell(Math.Min(currentCell.RowNumber, dataTable.Rows.Count - 1), currentCell.ColumnNumber); }));
 			}
 
 			GetCellData();

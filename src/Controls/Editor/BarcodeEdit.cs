@@ -523,8 +523,7 @@ namespace DradeZa.Controls.Editor
 			// so it is dropped without asking and without raising OnDelete.
 			if (EmptyGuid.Equals(dataGrid[currentCell.RowNumber, 0].ToString())) 
 			{
-				EndCellEdit();
-				dataTable.Rows.RemoveAt(currentCell.RowNumber);
+				DeleteBarcodeRow();
 				return;
 			} 
 

@@ -309,12 +309,17 @@ namespace DradeZa.Tests
 			host.Controls.Add(edit);
 			host.Show();
 			edit.Init(host).ShowControl();
-			edit.SetOffering(new Controls.Editor.Offering
+			edit.SetOffering(KefirWithOneCode());
+			return edit;
+		}
+
+		static Controls.Editor.Offering KefirWithOneCode()
+		{
+			return new Controls.Editor.Offering
 			{
 				ID = "o1", Name = "Кефир",
 				Barcodes = new List<Barcode> { new Barcode("c1", Code, 6.0, 2) }
-			});
-			return edit;
+			};
 		}
 
 		[Fact]
@@ -376,6 +381,33 @@ namespace DradeZa.Tests
 				edit.DeleteBarcodeRow();
 				Application.DoEvents();
 				Assert.DoesNotContain(grid.Controls.OfType<TextBox>(), box => box.Visible);
+			}
+		}
+
+		[Fact]
+		public void BarcodeEditGridKeepsTheKeysAndTheNewCodeWhenRowsComeOrGoAroundTheBox()
+		{
+			using (Form host = new Form())
+			{
+				BarcodeEdit edit = ShownBarcodeEdit(host);
+				DataGrid grid = TestKit.Field<DataGrid>(edit, "dataGrid");
+				TextBox textBox = TestKit.Field<TextBox>(edit, "textBox");
+
+				edit.DeleteBarcodeRow();
+				TestKit.Press(edit, "onKeyDown", grid, Keys.Enter);
+				TestKit.Press(edit, "onKeyDown", textBox, Keys.F7);
+				Assert.NotEqual("", TestKit.Field<DataTable>(edit, "dataTable").Rows[0]["Code"]);
+				// A typed Печать opens the grid's cell box, which hides as Delete drops the last row.
+				TestKit.Call(edit, "onKeyPress", grid, new KeyPressEventArgs('4'));
+				TestKit.Press(edit, "onKeyDown", grid, Keys.Delete);
+				Assert.True(grid.Focused);
+
+				grid.CurrentCell = new DataGridCell(0, 2);
+				TestKit.Press(edit, "onKeyDown", grid, Keys.Enter);
+				edit.SetOffering(KefirWithOneCode());
+				grid.CurrentCell = new DataGridCell(0, 3);
+				Application.DoEvents();
+				Assert.Equal(3, grid.CurrentCell.ColumnNumber);
 			}
 		}
 	}

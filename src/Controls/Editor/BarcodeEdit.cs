@@ -78,6 +78,9 @@ namespace DradeZa.Controls.Editor
 
 			if (offering.Barcodes != null && offering.Barcodes.Count > 0) 
 			{
+				// Mono's grid stops taking cursor moves when rows come into an emptied table while
+				// the box has the focus.
+				Utils.Focus(dataGrid);
 				AddRow<Barcode>(offering.Barcodes);
 				// Column 1 is the code; column 0 holds the hidden ID, so selection starts one to
 				// the right.
@@ -520,10 +523,12 @@ namespace DradeZa.Controls.Editor
 			}
 
 			// A row whose ID equals the empty Guid text was added on this screen and never stored,
-			// so it is dropped without asking and without raising OnDelete.
+			// so it is dropped without asking and without raising OnDelete. The grid takes the focus
+			// back from its cell box, which is hidden when the last row goes.
 			if (EmptyGuid.Equals(dataGrid[currentCell.RowNumber, 0].ToString())) 
 			{
 				DeleteBarcodeRow();
+				Utils.Focus(dataGrid);
 				return;
 			} 
 
@@ -568,6 +573,9 @@ namespace DradeZa.Controls.Editor
 		}
 
 		private void AddNewBarcodeRow() {
+			// The box writes its text to the current cell as it loses the focus, so the grid takes
+			// the focus before the new row comes too.
+			Utils.Focus(dataGrid);
 			this.AddRow(new Barcode());
 			SelectCell(dataTable.Rows.Count - 1, 3);
 

@@ -1,3 +1,6 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Win32;
 
 namespace DradeZa
@@ -108,15 +111,27 @@ namespace DradeZa
 			}
 		}
 		
+		/// <summary>
+		/// Kept encrypted for the current user (DPAPI); a value stored in plain text before reads as
+		/// it is until the next save.
+		/// </summary>
 		public static string Password
 		{
 			get
 			{
-				return (string)RegistryKey.GetValue("Password", "PASSWORD_PLACEHOLDER");
+				string stored = (string)RegistryKey.GetValue("Password", "");
+				try
+				{
+					return Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(stored), null, DataProtectionScope.CurrentUser));
+				}
+				catch (Exception)
+				{
+					return stored;
+				}
 			}
 			set
 			{
-				RegistryKey.SetValue("Password", value);
+				RegistryKey.SetValue("Password", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)));
 			}
 		}
 	}

@@ -571,17 +571,19 @@ namespace DradeZa
 			}
 
             int value = 0;
+            // Odd indices carry weight 3 and even indices weight 1. For example, "400638133393"
+            // gives (4+0+3+1+3+9) + (0+6+8+3+3+3)*3 = 89, so the result is 1.
             for (int index = 11; index >= 0; index--)
             {
                 int dig = data[index] - '0';
 
                 if ((index & 1) != 0)
                 {
-                    value += dig;
+                    value += dig * 3;
                 }
                 else
                 {
-                    value += dig * 3;
+                    value += dig;
                 }
             }
 

@@ -30,8 +30,8 @@ namespace DradeZa.Controls
 
         /// <summary>
         /// True only after an item is activated (a second tap, since Activation is TwoClick). It is
-        /// cleared whenever the list gets focus. The text boxes write back to the row only while it
-        /// is true.
+        /// cleared whenever the list gets focus or the selection moves. The text boxes write back to
+        /// the row only while it is true.
         /// </summary>
         bool activated;
         /// <summary>
@@ -79,11 +79,13 @@ namespace DradeZa.Controls
 
         /// <summary>
         /// Shows a new product and rebuilds the list from scratch. Clear also drops the columns, so
-        /// InitializeListView adds them again.
+        /// InitializeListView adds them again. The row and its activation start over as well.
         /// </summary>
         public void Init(Offering o)
         {
             offering = o;
+            rowNumber = 0;
+            activated = false;
             Utils.SetText(labelIndex, offering.Index);
             Utils.SetText(labelOfferingName, offering.Name);
             Utils.SetText(labelUnit, offering.Unit);
@@ -128,9 +130,10 @@ namespace DradeZa.Controls
                     Utils.StrToInt(item.SubItems[3].Text, 1)));
             offering.Barcodes = barcodes.ToArray();
 
-            // A selected row with no code is sent as no selection (-1).
+            // A selected row that is not in the list or has no code is sent as no selection (-1).
             if (args.SelectedBarcode >= 0
-                && string.IsNullOrEmpty(offering.Barcodes[args.SelectedBarcode].Code))
+                && (args.SelectedBarcode >= offering.Barcodes.Length
+                    || string.IsNullOrEmpty(offering.Barcodes[args.SelectedBarcode].Code)))
                 args.SelectedBarcode = -1;
 
             args.Offerings = new Offering[] { offering };
@@ -249,9 +252,9 @@ namespace DradeZa.Controls
         {
             if (listView.SelectedIndices.Count != 1) return;
 
-
-            // Setting these texts raises TextChanged. Because the list has just taken focus,
-            // activated is false, so the handlers do not write back into the row.
+            // A new selection ends the activation of the row before it, so setting these texts
+            // (which raises TextChanged) does not write the new row's values back into the old one.
+            activated = false;
             textBoxCode.Text = listView.Items[((ListView)sender).SelectedIndices[0]].SubItems[1].Text;
             textBoxQuantity.Text = listView.Items[listView.SelectedIndices[0]].SubItems[2].Text;
             isEnabled = (listView.Items[listView.SelectedIndices[0]].SubItems[4].Text == "0");
@@ -332,13 +335,13 @@ namespace DradeZa.Controls
                     break;
                 case Keys.Right://Копии +
                     copies++;
-                    if (selected)
+                    if (selected && rowNumber < listView.Items.Count)
                         listView.Items[rowNumber].SubItems[3].Text = copies.ToString();
                     break;
                 case Keys.Left://Колии -
                     // Going below one is undone, so copies stays at least 1.
                     if (--copies == 0) copies = 1;
-                    if (selected)
+                    if (selected && rowNumber < listView.Items.Count)
                         listView.Items[rowNumber].SubItems[3].Text = copies.ToString();
                     break;
                 case Keys.Enter://След элемент

@@ -57,6 +57,9 @@ namespace DradeZa.Controls
 
         private object _listSource;
 
+        /// <summary>What the item selector returned for the row last chosen with Enter.</summary>
+        public object SelectedItem { get => selectedItem; }
+
         public string Title { get => Utils.GetText(this.labelTitle); set => Utils.SetText(this.labelTitle, value); }
         public object ListSource { get => _listSource; set
 
@@ -181,7 +184,8 @@ namespace DradeZa.Controls
             Dock = DockStyle.Fill;
             Show();
             Utils.Focus(this.listView);
-            // Assumes at least one row; an empty list throws here.
+            // The first row, when there is one, takes the cursor.
+            if (this.listView.Items.Count == 0) return this;
             this.listView.Items[0].Focused = true;
             this.listView.Items[0].Selected = true;
             return this;
@@ -197,6 +201,7 @@ namespace DradeZa.Controls
             BringToFront();
 
             Utils.Focus(this.listView);
+            if (this.listView.Items.Count == 0) return this;
             this.listView.Items[0].Focused = true;
             this.listView.Items[0].Selected = true;
             return this;
@@ -311,6 +316,8 @@ namespace DradeZa.Controls
                             var id = this.listView.Items[this.listView.SelectedIndices[0]].SubItems[0].Text;
                             HideControl();
                             this.selectedItem = this.selectListItem(id, ListSource);
+                            // Listeners read what the selector returned from SelectedItem.
+                            if (OnSelect != null) OnSelect(selectedIndex, id);
                         }
                         catch (Exception ex)
                         {

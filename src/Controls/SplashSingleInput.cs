@@ -250,10 +250,8 @@ namespace DradeZa.Controls
 
 		private void textBoxValue_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// Leaving the box is blocked whenever it parses to 1, which is also the fallback for
-			// text that is not a number.
-			var input = Utils.StrToInt(((Control)sender).Text, 1);
-			e.Cancel = input == 1;
+			// Leaving the box is blocked while its text is not a number.
+			e.Cancel = !Utils.TryParse<int>(((Control)sender).Text);
 		}
 	}
 }

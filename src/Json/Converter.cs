@@ -75,7 +75,7 @@ namespace DradeZa.Json
 		{
 			using (JsonReader reader = new JsonReader(input))
 			{
-				return (T) JsonDeserializer.Deserialize<T>(reader);
+				return (T) JsonDeserializer.Deserialize<T>(reader, fieldPrefix);
 			}
 		}
 	
@@ -90,7 +90,7 @@ namespace DradeZa.Json
 			// created.
 			using (JsonReader reader = new JsonReader(new FileStream(file, FileMode.Open, FileAccess.Read)))
 			{
-				return (T) JsonDeserializer.Deserialize<T>(reader);
+				return (T) JsonDeserializer.Deserialize<T>(reader, fieldPrefix);
 			}
 		}
 

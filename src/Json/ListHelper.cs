@@ -58,7 +58,7 @@ namespace DradeZa.Json
 			if (listType.GetConstructor(BindingFlags.Public | BindingFlags.Instance, null, new Type[] { }, null) != null)
 				return (IList)Activator.CreateInstance(listType);
 
-			if (_IReadonlyGenericType.IsAssignableFrom(listType.GetGenericTypeDefinition())) {
+			if (listType.IsGenericType && _IReadonlyGenericType.IsAssignableFrom(listType.GetGenericTypeDefinition())) {
 				isReadOnly = true;
 				Type genericListType = typeof(List<>).MakeGenericType(new Type[] { listItemType });
 				return (IList)Activator.CreateInstance(genericListType);

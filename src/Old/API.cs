@@ -45,9 +45,10 @@ namespace DradeZa.Old
                 }
                 catch (Exception ex)
                 {
-                    // On failure, the message is shown and the reader field may still hold the
-                    // partly set up object.
+                    // On failure, the message is shown and the partly set up reader is let go, so
+                    // a later call can try again.
                     MessageBox.Show(ex.Message);
+                    this.TerminateBarcode();
                     return false;
                 }
                 return true;

@@ -168,6 +168,7 @@ namespace DradeZa.Old
                 if (this._socket == null)
                 {
                     this._socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    this._lenBuffer = new byte[4];
                 }
                 this._socket.BeginConnect(remoteEP, new AsyncCallback(this.ConnectCallback), null);
             }
@@ -192,9 +193,9 @@ namespace DradeZa.Old
             }
             catch (SocketException exception)
             {
-                if (this._onError != null)
+                if (this._onConnectError != null)
                 {
-                    this._onError(this, exception);
+                    this._onConnectError(this, exception);
                 }
             }
         }
@@ -281,6 +282,13 @@ namespace DradeZa.Old
                         throw new Exception();
                     }
                 }
+                // The length may come in parts: the rest is read into the same header.
+                int received = (ar.AsyncState is int ? (int)ar.AsyncState : 0) + num;
+                if (received < this._lenBuffer.Length)
+                {
+                    this._socket.BeginReceive(this._lenBuffer, received, this._lenBuffer.Length - received, SocketFlags.None, new AsyncCallback(this.ReceiveCallback), received);
+                    return;
+                }
             }
             catch (SocketException exception)
             {
@@ -292,6 +300,7 @@ namespace DradeZa.Old
                 {
                     this._onDisconnect(this, null);
                 }
+                return;
             }
             catch (ObjectDisposedException)
             {
@@ -317,7 +326,7 @@ namespace DradeZa.Old
                     return;
                 }
                 this._buffer = new ReceivedBuffer(length);
-                this._socket.BeginReceive(this._buffer.Buffer, 0, this._buffer.Buffer.Length, SocketFlags.None, new AsyncCallback(this.ReceiveResponseCallback), null);
+                this._socket.BeginReceive(this._buffer.Buffer, 0, Math.Min(this._buffer.Buffer.Length, this._buffer.ToReceive), SocketFlags.None, new AsyncCallback(this.ReceiveResponseCallback), null);
             }
             catch (SocketException exception2)
             {
@@ -330,26 +339,52 @@ namespace DradeZa.Old
 
         private void ReceiveResponseCallback(IAsyncResult ar)
         {
-            int num2 = this._socket.EndReceive(ar);
-            if (num2 > 0)
+            try
             {
-                this._buffer.BufStream.Write(this._buffer.Buffer, 0, num2);
-                this._buffer.ToReceive -= num2;
-                if (this._buffer.ToReceive <= 0)
+                int num2 = this._socket.EndReceive(ar);
+                if (num2 > 0)
                 {
-                    if (this._onResponseReceived != null)
+                    this._buffer.BufStream.Write(this._buffer.Buffer, 0, num2);
+                    this._buffer.ToReceive -= num2;
+                    if (this._buffer.ToReceive <= 0)
                     {
-                        this._buffer.BufStream.Position = 0L;
-                        this._onResponseReceived(this, this._buffer);
+                        if (this._onResponseReceived != null)
+                        {
+                            this._buffer.BufStream.Position = 0L;
+                            this._onResponseReceived(this, this._buffer);
+                        }
                         this.Status = ClientStatus.Ready;
+                        this._buffer.Dispose();
                     }
-                    this._buffer.Dispose();
+                    else
+                    {
+                        // Only the rest of this message is asked for, so the next one stays unread.
+                        Array.Clear(this._buffer.Buffer, 0, this._buffer.Buffer.Length);
+                        this._socket.BeginReceive(this._buffer.Buffer, 0, Math.Min(this._buffer.Buffer.Length, this._buffer.ToReceive), SocketFlags.None, new AsyncCallback(this.ReceiveResponseCallback), null);
+                    }
                 }
-                else
+                else if (this._onDisconnect != null)
                 {
-                    Array.Clear(this._buffer.Buffer, 0, this._buffer.Buffer.Length);
-                    this._socket.BeginReceive(this._buffer.Buffer, 0, this._buffer.Buffer.Length, SocketFlags.None, new AsyncCallback(this.ReceiveResponseCallback), null);
+                    // The peer closed the connection before the whole message came.
+                    this._onDisconnect(this, null);
                 }
+            }
+            catch (SocketException exception)
+            {
+                if (this._onError != null)
+                {
+                    this._onError(this, exception);
+                }
+                if (this._onDisconnect != null)
+                {
+                    this._onDisconnect(this, null);
+                }
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (NullReferenceException)
+            {
             }
         }
 
@@ -428,7 +463,7 @@ namespace DradeZa.Old
                 }
                 else
                 {
-                    this._socket.BeginSend(BitConverter.GetBytes(length), 0, 4, SocketFlags.None, null, null);
+                    this._socket.BeginSend(BitConverter.GetBytes(length), 0, 4, SocketFlags.None, new AsyncCallback(this.LengthSendCallback), null);
                     this._socket.BeginSend(data, index, length, SocketFlags.None, new AsyncCallback(this.RequestSendCallback), null);
                 }
             }

@@ -18,7 +18,8 @@ namespace DradeZa.Old
 		{
 			Buffer = new byte[BUFFER_SIZE];
 			ToReceive = toRec;
-			BufStream = new MemoryStream(toRec);
+			// The stream grows with what arrives, not with the length the peer announced.
+			BufStream = new MemoryStream();
 		}
 
 		/// <summary> освобождение памяти </summary>

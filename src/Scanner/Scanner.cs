@@ -11,6 +11,7 @@ namespace DradeZa.Scanner
 		public delegate void OnStatusHandler(StatusData statusData);
 		private Symbol.Barcode2.Barcode2 _barcode2;
 		private bool _inited;
+		private bool _triggerSoftAlways;
 		
 		public Scanner()
 		{
@@ -78,6 +79,8 @@ namespace DradeZa.Scanner
 		{
 			if (_barcode2 == null)
 				return;
+			// A scan restarts in the trigger mode it was started in.
+			_triggerSoftAlways = TriggerSoftAlways;
 			try
 			{
 				if (TriggerSoftAlways)
@@ -140,17 +143,17 @@ namespace DradeZa.Scanner
 			{
 				case Symbol.Barcode2.Results.E_SCN_DEVICEFAILURE:
 					this.StopScan();
-					this.StartScan();
+					this.StartScan(_triggerSoftAlways);
 					break;
 				case Symbol.Barcode2.Results.CANCELED:
 					break;
 				case Symbol.Barcode2.Results.E_SCN_READTIMEOUT:
-					this.StartScan();
+					this.StartScan(_triggerSoftAlways);
 					break;
 				case Symbol.Barcode2.Results.SUCCESS:
 					if (OnScanCode != null)
 						this.OnScanCode(scanData.Text);
-					this.StartScan();
+					this.StartScan(_triggerSoftAlways);
 					break;
 			}
 		}

@@ -216,6 +216,7 @@ namespace DradeZa.Windows
             this.textBoxPassword.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Regular);
             this.textBoxPassword.Location = new System.Drawing.Point(0, 76);
             this.textBoxPassword.Name = "textBoxPassword";
+            this.textBoxPassword.PasswordChar = '*';
             this.textBoxPassword.Size = new System.Drawing.Size(632, 26);
             this.textBoxPassword.TabIndex = 2;
             this.textBoxPassword.KeyDown += new System.Windows.Forms.KeyEventHandler(this.control_KeyDown);

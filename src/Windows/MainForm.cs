@@ -53,8 +53,9 @@ namespace DradeZa.Windows
 			numberInput.Init(this);
 			countInput.Init(this);
 			barcodeEdit.Init(this);
-			// The input panels refuse to let the focus leave a box that reads 1 or no number; the
-			// form takes the value on Enter and hides the panel, so their boxes don't validate.
+			// The input panels refuse to let the focus leave a box that holds no number (a task
+			// number may hold letters); the form takes the value on Enter and hides the panel, so
+			// their boxes don't validate.
 			foreach (Control control in numberInput.Controls) control.CausesValidation = false;
 			foreach (Control control in countInput.Controls) control.CausesValidation = false;
 		}

@@ -252,17 +252,18 @@ namespace DradeZa.Windows
         }
 
         /// <summary>
-        /// Clears the pending-request flag so keys work again; an empty page keeps the old rows on
-        /// screen but still records the new page number.
+        /// Clears the pending-request flag so keys work again; an empty page keeps the old rows (and
+        /// the goods behind them) on screen but still records the new page number.
         /// </summary>
         public void UpdateOfferingList(Offering[] offerings, int page)
         {
             waitingResponse = false;
 
-            this.offerings = offerings;
             currentPageNumber = page;
             if (0 < offerings.Length)
             {
+                this.offerings = offerings;
+                selectedOffering = null;
                 listView.Items.Clear();
                 loadListView(offerings);
             } 

@@ -371,13 +371,14 @@ namespace DradeZa.v1
 						resultInfo.Description = responseData.Description;
 						resultInfo.OperationResult = responseData.OperationResult;
 						resultInfo.TaskStatus = responseData.TaskStatus;
+						T result = Json.Converter.Deserialize<T>(responseData.Data);
 
 						if (OnResponse != null)
 							OnResponse(resultInfo);
 
 						Processing = false;
 
-						return Json.Converter.Deserialize<T>(responseData.Data);
+						return result;
 					}
 				}
 			} catch (Exception err) {

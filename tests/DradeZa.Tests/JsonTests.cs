@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text;
 using System.Threading;
 using DradeZa.Json;
 using Xunit;
@@ -58,6 +60,30 @@ namespace DradeZa.Tests
 			Assert.Equal(1.0, codes[0].Quantifier);
 
 			Assert.Equal(new[] { "A-01", "Б-02" }, Converter.Deserialize<string[]>("[\"A-01\", \"Б-02\"]"));
+			Assert.Equal(new[] { "A-01" }, Converter.Deserialize<System.Collections.IList>("[\"A-01\"]"));
+		}
+
+		public class Prefixed
+		{
+			public string mCode;
+		}
+
+		[Fact]
+		public void AFieldPrefixMapsKeysFromAStringAStreamAndAFile()
+		{
+			string json = "{\"Code\":\"Т-1\"}";
+			Assert.Equal("Т-1", Converter.Deserialize<Prefixed>(json, "m").mCode);
+			Assert.Equal("Т-1", Converter.Deserialize<Prefixed>(new MemoryStream(Encoding.UTF8.GetBytes(json)), "m").mCode);
+			string file = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(file, json);
+				Assert.Equal("Т-1", Converter.DeserializeFromFile<Prefixed>(file, "m").mCode);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
 		}
 
 		[Theory]

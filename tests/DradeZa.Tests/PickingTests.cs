@@ -239,8 +239,26 @@ namespace DradeZa.Tests
 				answer = new QueueOffering { ID = "o3", SourceSlot = new BaseSlot { ID = "s-a2" } };
 				Assert.Equal("o3", processor.GetOfferingByID("o3").ID);
 				Assert.Equal("o3", processor.Offering.ID);
+
+				// Nor does a line whose goods no slot holds any more stop the fetched line from being taken.
+				processor.SourceSlot = new BaseSlot { ID = "s-a2" };
+				answer = new QueueOffering { ID = "o3", InTask = 5 };
+				Assert.Equal(5, processor.GetOfferingByID("o3").InTask);
 				processor.Scanner.Terminate();
 			}
+		}
+
+		[Fact]
+		public void TheScannerStartsAgainAfterAReadInTheTriggerModeItWasStartedIn()
+		{
+			Scanner.Scanner scanner = new Scanner.Scanner();
+			string read = null;
+			scanner.OnScanCode += code => read = code;
+			scanner.StartScan(true);
+			TestKit.Call(scanner, "_barcode2_OnScan", new Symbol.Barcode2.ScanDataCollection(new Symbol.Barcode2.ScanData { Result = Symbol.Barcode2.Results.SUCCESS, Text = Code }));
+			Assert.Equal(Code, read);
+			Assert.Equal(Symbol.Barcode2.TRIGGERMODES.TRIGGERMODES_SOFTALWAYS, scanner.Barcode2.Config.TriggerMode);
+			scanner.Terminate();
 		}
 
 		[Fact]
@@ -272,6 +290,18 @@ namespace DradeZa.Tests
 				Assert.Equal("t2", id);
 				Assert.False(grid.Visible);
 				Assert.Empty(list.Items);
+
+				// Shown with no rows at a place of its own, then Enter through an item selector:
+				// OnSelect comes and SelectedItem holds what the selector returned.
+				grid.ShowControl(new System.Drawing.Point(0, 0), new System.Drawing.Size(100, 100));
+				grid.SetListBuilder((view, source) => { }).SetSource(new[] { "Лето" })
+					.OnSelectItem((rowId, source) => ((string[])source)[0] + " " + rowId);
+				grid.SetHeaders(new List<ListHeader> { new ListHeader("ID", 100) })
+					.SetListItems(new List<ListItem> { new ListItem(new List<object> { "t3" }) });
+				list.Items[0].Selected = true;
+				TestKit.Press(grid, "onKeyDown", list, Keys.Enter);
+				Assert.Equal("t3", id);
+				Assert.Equal("Лето t3", grid.SelectedItem);
 			}
 		}
 
@@ -292,6 +322,18 @@ namespace DradeZa.Tests
 				TestKit.Press(input, "any_KeyDown", box, Keys.Enter);
 				Assert.Equal(1, values);
 				Assert.Equal(3, input.Count);
+
+				// The box lets the focus go with a count in it, 1 included, and keeps it with no number.
+				Func<string, bool> refused = text =>
+				{
+					System.ComponentModel.CancelEventArgs validating = new System.ComponentModel.CancelEventArgs();
+					box.Text = text;
+					TestKit.Call(input, "textBoxValue_Validating", box, validating);
+					return validating.Cancel;
+				};
+				Assert.False(refused("1"));
+				Assert.True(refused("один"));
+				box.Text = "3";
 
 				TestKit.Press(input, "any_KeyDown", box, Keys.Escape);
 				Assert.Equal("", input.Text);
@@ -342,6 +384,7 @@ namespace DradeZa.Tests
 					focused.PreProcessMessage(ref message);
 				};
 
+				TestKit.Field<DataTable>(edit, "dataTable").Rows[0]["Weight"] = 0.5;
 				TestKit.Press(edit, "onKeyDown", grid, Keys.F7);
 				keyDown(Keys.F2);
 				Assert.Equal(1, saves);
@@ -349,6 +392,7 @@ namespace DradeZa.Tests
 				Assert.Equal(new[] { "c1", Guid.Empty.ToString() }, saved.Select(barcode => barcode.ID));
 				Assert.Equal(Code, saved[0].Code);
 				Assert.Equal(6.0, saved[0].Quantifier);
+				Assert.Equal(0.5, saved[0].Weight);
 				Assert.Equal(2, saved[0].Copies);
 
 				TestKit.Press(edit, "onKeyDown", grid, Keys.Delete);

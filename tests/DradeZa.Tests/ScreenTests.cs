@@ -63,6 +63,14 @@ namespace DradeZa.Tests
 
 				form.UpdateOfferingList(new[] { Offering("Соль", 1, 0, 0, 1) }, 2);
 				Assert.Equal("13", list.Items[0].Text);
+
+				// An empty page leaves the rows shown, and choosing one still gives its product.
+				Old.Offering edited = null;
+				form.OnEditOfferingBarcodes += (sender, e) => edited = (Old.Offering)sender;
+				form.UpdateOfferingList(new Old.Offering[0], 3);
+				list.Items[0].Selected = true;
+				TestKit.Press(form, "control_KeyDown", list, Keys.F4);
+				Assert.Equal("Соль", edited.Name);
 			}
 		}
 
@@ -111,6 +119,26 @@ namespace DradeZa.Tests
 				TestKit.Press(control, "control_KeyDown", list, Keys.F5);
 				Assert.True(saves[1].Print);
 				Assert.Equal(-1, saves[1].SelectedBarcode);
+
+				// An activated row keeps its code when the cursor moves on to another row.
+				list.Items[2].Selected = false;
+				list.Items[0].Selected = true;
+				TestKit.Call(control, "ItemActivate", list, EventArgs.Empty);
+				list.Items[0].Selected = false;
+				list.Items[1].Selected = true;
+				Assert.Equal("4600000000001", list.Items[0].SubItems[1].Text);
+
+				// A new product starts on its first row, and one with no codes gives the copies keys
+				// no row to touch and F5 no selection.
+				control.Init(Offering("Соль", 0, 0, 0, 0));
+				TestKit.Press(control, "control_KeyDown", list, Keys.F6);
+				Old.Offering bare = Offering("Сода", 0, 0, 0, 0);
+				bare.Barcodes = null;
+				control.Init(bare);
+				TestKit.Call(control, "listView_GotFocus", list, EventArgs.Empty);
+				TestKit.Press(control, "control_KeyDown", list, Keys.Right);
+				TestKit.Press(control, "control_KeyDown", list, Keys.F5);
+				Assert.Equal(new[] { 0, -1 }, saves.Skip(2).Select(save => save.SelectedBarcode));
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace DradeZa.Tests
 		[Fact]
 		public void Ean13CheckDigitIsComputedAndBadInputRejected()
 		{
-			Assert.Equal(7, Utils._checksum_ean13("400638133393"));
+			Assert.Equal(1, Utils._checksum_ean13("400638133393"));
 			Assert.Equal(-1, Utils._checksum_ean13("40063813339X"));
 			Assert.Equal(-1, Utils._checksum_ean13("4006381333"));
 		}

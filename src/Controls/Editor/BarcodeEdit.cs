@@ -499,13 +499,13 @@ namespace DradeZa.Controls.Editor
 		private List<PayloadBarcode> GetBarcodesData() {
 			List<PayloadBarcode> barcodes = new List<PayloadBarcode>();
 			foreach (System.Data.DataRow dr in dataTable.Rows) {
-				// The casts assume every row has ID, Code, Quantifier and Copies filled; Weight is
-				// not passed on to the host.
+				// The casts assume every row has ID, Code, Quantifier, Weight and Copies filled.
 				barcodes.Add(
 					new PayloadBarcode(
 						(String)dr["ID"],
 						(String)dr["Code"],
 						(Double)dr["Quantifier"],
+						(Double)dr["Weight"],
 						(Int32)dr["Copies"]
 					)
 				);

@@ -22,8 +22,20 @@ namespace DradeZa.v1.Models
         public bool DataProcessing { get => _dataFetcher.Processing; }
 
         public event OnScanEventHandler OnScan;
-        public event OnErrorEventHandler OnError;
         public event OnResponseEventHandler OnResponse;
+
+        OnErrorEventHandler _onError;
+        string _scannerError;
+
+        /// <summary>
+        /// A scanner failure met while the constructor ran, before anyone could listen, is told to
+        /// each handler as it is added.
+        /// </summary>
+        public event OnErrorEventHandler OnError
+        {
+            add { _onError += value; if (_scannerError != null) value(_scannerError); }
+            remove { _onError -= value; }
+        }
 
         private void InitializeScanner()
         {
@@ -34,7 +46,7 @@ namespace DradeZa.v1.Models
                 {
                     // Scanner failures are reported through OnError instead of thrown, so the
                     // constructor still finishes and the fetcher is still built.
-                    OnError?.Invoke("Ошибка инициализации сканера!!!");
+                    _scannerError = "Ошибка инициализации сканера!!!";
                 }
                 else
                 {
@@ -49,7 +61,7 @@ namespace DradeZa.v1.Models
             }
             catch (Exception ex) 
             {
-                OnError?.Invoke("Ошибка инициализации сканера!!!\n" + ex.Message);
+                _scannerError = "Ошибка инициализации сканера!!!\n" + ex.Message;
             }
         }
         private void InitializeDataFetcher() 
@@ -62,8 +74,8 @@ namespace DradeZa.v1.Models
         }
 
         /// <summary>
-        /// The scanner is set up first, so OnScan and OnError are always empty at this point and
-        /// any error here goes unreported.
+        /// The scanner is set up first, so OnScan and OnError are always empty at this point; an
+        /// error here waits for the first OnError handler.
         /// </summary>
         public BaseProcessor()
         {

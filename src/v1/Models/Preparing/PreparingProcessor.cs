@@ -368,7 +368,7 @@ namespace DradeZa.v1.Models.Preparing
                 
                 // A response for the same offering and source slot is merged into the existing
                 // object, so holders of that reference see the new counts.
-                if (tmp != null && tmp.ID.Equals(Offering.ID) && tmp.SourceSlot.ID.Equals(SourceSlot.ID))
+                if (tmp != null && tmp.SourceSlot != null && tmp.ID.Equals(Offering.ID) && tmp.SourceSlot.ID.Equals(SourceSlot.ID))
                 {
                     Offering.OnBucketSlot = tmp.OnBucketSlot;
                     Offering.OnSourceSlot = tmp.OnSourceSlot;
@@ -410,7 +410,7 @@ namespace DradeZa.v1.Models.Preparing
                 var tmp = DataFetcher.Get<QueueOffering>(url.ToString());
                 if(tmp != null)
                 {
-                    if (Offering != null && SourceSlot != null && tmp.ID.Equals(Offering.ID) && tmp.SourceSlot.ID.Equals(SourceSlot.ID))
+                    if (Offering != null && SourceSlot != null && tmp.SourceSlot != null && tmp.ID.Equals(Offering.ID) && tmp.SourceSlot.ID.Equals(SourceSlot.ID))
                     {
                         Offering.OnBucketSlot = tmp.OnBucketSlot;
                         Offering.OnSourceSlot = tmp.OnSourceSlot;
